@@ -1,0 +1,7 @@
+namespace FillBlank.MessageInfrastructure
+{
+   public class ChangeCourseNameMessageCommunicator
+   {
+      public bool ChangeCourseName { get; set; }
+   }
+}

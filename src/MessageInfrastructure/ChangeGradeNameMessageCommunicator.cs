@@ -1,0 +1,7 @@
+namespace FillBlank.MessageInfrastructure
+{
+   public class ChangeGradeNameMessageCommunicator
+   {
+      public bool ChangeGradeName { get; set; }
+   }
+}

@@ -1,0 +1,9 @@
+using FillBlank.Model;
+
+namespace FillBlank.MessageInfrastructure
+{
+   public class DialogMessageCommunicator
+   {
+      public IDataService Srp { get; set; }
+   }
+}

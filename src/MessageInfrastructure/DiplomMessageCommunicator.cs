@@ -1,0 +1,9 @@
+using FillBlank.Model;
+
+namespace FillBlank.MessageInfrastructure
+{
+   public class DiplomMessageCommunicator
+   {
+      public Diplom Dpl { get; set; }
+   }
+}

@@ -1,0 +1,9 @@
+using FillBlank.Model;
+
+namespace FillBlank.MessageInfrastructure
+{
+   public class GradeNameMessageCommunicator
+   {
+      public GradeName Spl { get; set; }
+   }
+}

@@ -1,0 +1,10 @@
+namespace FillBlank.Model
+{
+   internal class SettingsModelBuilder
+   {
+      public static ISettingsModel GetNewSettings()
+      {
+         return new SettingsModel();
+      }
+   }
+}
