@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using FillBlank.MessageInfrastructure;
 using FillBlank.Model;
+using FillBlank.ViewModel;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace FillBlank
@@ -37,6 +38,14 @@ namespace FillBlank
 
             ReceiveGradeName();
             ReceiveCourseName();
+        }
+
+        private void tab_Cntrl_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource == tab_Cntrl)
+            {
+                (DataContext as MainViewModel)?.TabSelectionChangedCommand.Execute(tab_Cntrl.SelectedIndex);
+            }
         }
 
         private void GetGradeNames()

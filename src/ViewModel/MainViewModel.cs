@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using FillBlank.Document;
 using FillBlank.MessageInfrastructure;
 using FillBlank.Model;
 using GalaSoft.MvvmLight;
