@@ -31,31 +31,11 @@ namespace GalaSoft.MvvmLight
 
 namespace GalaSoft.MvvmLight.CommandWpf
 {
-   public class RelayCommand : ICommand
+   public class RelayCommand : RelayCommand<object>
    {
-      private readonly Action _execute;
-      private readonly Func<bool> _canExecute;
-
       public RelayCommand(Action execute, Func<bool> canExecute = null)
+         : base(parameter => execute(), canExecute == null ? (Func<object, bool>)null : parameter => canExecute())
       {
-         _execute = execute;
-         _canExecute = canExecute;
-      }
-
-      public event EventHandler CanExecuteChanged
-      {
-         add { CommandManager.RequerySuggested += value; }
-         remove { CommandManager.RequerySuggested -= value; }
-      }
-
-      public bool CanExecute(object parameter)
-      {
-         return _canExecute == null || _canExecute();
-      }
-
-      public void Execute(object parameter)
-      {
-         _execute();
       }
    }
 

@@ -90,16 +90,16 @@ namespace FillBlank.Document
          Field("Holder", _dipl.D3, 20, 65, _set.DLeft, _set.DTop);
          Field("Programme", _dipl.D4, 20, 80, _set.DLeft, _set.DTop);
          Field("Years of full-time study", _dipl.D5, 150, 80, _set.DLeft, _set.DTop);
-         Field("Speciality", _dipl.D6, 20, 95, _set.DLeft, _set.DTop);
-         Field("Order date", _dipl.D7D8.ToString("dd.MM.yyyy"), 20, 110, _set.DLeft, _set.DTop);
+         Field("Competency", _dipl.D6, 20, 95, _set.DLeft, _set.DTop);
+         Field("Date from", _dipl.D7D8.ToString("dd.MM.yyyy"), 20, 110, _set.DLeft, _set.DTop);
          Field("Order No", _dipl.D10D11, 80, 110, _set.DLeft, _set.DTop);
          Field("University address", _dipl.D9, 20, 125, _set.DLeft, _set.DTop);
 
          Field("Requirement", _dipl.F14, 20, 160, _set.FLeft, _set.FTop);
-         Field("Decision date", _dipl.F22.ToString("dd.MM.yyyy"), 20, 175, _set.FLeft, _set.FTop);
+         Field("Date of delivery", _dipl.F22.ToString("dd.MM.yyyy"), 20, 175, _set.FLeft, _set.FTop);
          Field("Date filled", _dipl.F23, 20, 190, _set.FLeft, _set.FTop);
          Field("Place", _set.Place, 80, 190, _set.FLeft, _set.FTop);
-         Field("Blank code", _dipl.F26, 20, 205, _set.FLeft, _set.FTop);
+         Field("Reg. No", _dipl.F26, 20, 205, _set.FLeft, _set.FTop);
          Field("Factory No", _dipl.F30, 80, 205, _set.FLeft, _set.FTop);
       }
 
