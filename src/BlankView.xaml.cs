@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using FillBlank.MessageInfrastructure;
@@ -14,8 +15,8 @@ namespace FillBlank
     public partial class BlankView : UserControl
     {
         private DataService _Proxy;
-        public List<GradeName> _MainGradeNames;
-        public List<CourseName> _MainCourseNames;
+        public ObservableCollection<GradeName> _MainGradeNames;
+        public ObservableCollection<CourseName> _MainCourseNames;
 
         private bool Chang { get; set; }
 
@@ -28,8 +29,8 @@ namespace FillBlank
             dgr_CourseName.ItemsSource = _Proxy.GetCourseNames();
 
             _Proxy = new DataService();
-            _MainGradeNames = new List<GradeName>();
-            _MainCourseNames = new List<CourseName>();
+            _MainGradeNames = new ObservableCollection<GradeName>();
+            _MainCourseNames = new ObservableCollection<CourseName>();
             GetGradeNames();
             GetCourseNames();
 

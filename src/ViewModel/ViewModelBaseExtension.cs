@@ -1,19 +1,22 @@
+using System.Runtime.CompilerServices;
 using GalaSoft.MvvmLight;
 
 namespace FillBlank.ViewModel
 {
   public static class ViewModelBaseExtension
   {
-    public static string _Name;
+    public static ConditionalWeakTable<ViewModelBase, string> _Name = new ConditionalWeakTable<ViewModelBase, string>();
 
     public static void SetName(this ViewModelBase vmb, string str)
     {
-      _Name = str;
+      _Name.Remove(vmb);
+      _Name.Add(vmb, str);
     }
 
     public static string DisplayName(this ViewModelBase vmb)
     {
-      return _Name;
+      _Name.TryGetValue(vmb, out string name);
+      return name;
     }
   }
 }
