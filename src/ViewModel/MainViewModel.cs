@@ -166,7 +166,7 @@ namespace FillBlank.ViewModel
         private void NewDiplom()
         {
             DateTime d2 = Dipl.D2;
-            DateTime f7f8 = Dipl.D7D8;
+            DateTime d7d8 = Dipl.D7D8;
             DateTime f22 = Dipl.F22;
             string d4 = Dipl.D4;
             string d5 = Dipl.D5;
@@ -174,34 +174,34 @@ namespace FillBlank.ViewModel
             string d9 = Dipl.D9;
             string f14 = Dipl.F14;
             string f26 = Dipl.F26;
-            string f40 = Dipl.F30;
+            string f30 = Dipl.F30;
             string d10d11 = Dipl.D10D11;
-            var isG = new List<Grade>();
+            var grades = new List<Grade>();
             foreach (Grade grade in Dipl.Grades)
             {
-                isG.Add(grade);
+                grades.Add(grade);
             }
-            var isC = new List<Course>();
+            var courses = new List<Course>();
             foreach (Course crs in Dipl.Courses)
             {
-                isC.Add(crs);
+                courses.Add(crs);
             }
             Diplom dpl = new Diplom
             {
                 D2 = d2,
                 F22 = f22,
-                D7D8 = f7f8,
+                D7D8 = d7d8,
                 D4 = d4,
                 D5 = d5,
                 D6 = d6,
                 D9 = d9,
                 F14 = f14,
                 F26 = f26,
-                F30 = f40,
+                F30 = f30,
                 D10D11 = d10d11
             };
             Dipl = dpl;
-            foreach (Grade g in isG)
+            foreach (Grade g in grades)
             {
                 Grade grade = new Grade
                 {
@@ -212,7 +212,7 @@ namespace FillBlank.ViewModel
                 };
                 dpl.Grades.Add(grade);
             }
-            foreach (Course c in isC)
+            foreach (Course c in courses)
             {
                 Course course = new Course
                 {
