@@ -8,19 +8,19 @@ namespace FillBlank.Converters
    {
       public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
       {
-         Enum GEC = null;
+         Enum result = null;
          if ((parameter is Type)) {
-            GEC = ((Enum)Enum.Parse(((Type)parameter), value.ToString()));
+            result = ((Enum)Enum.Parse(((Type)parameter), value.ToString()));
          }
-         return GEC;
+         return result;
       }
       public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
       {
-         int ogec = 0;
+         int result = 0;
          if ((parameter is Type)) {
-            ogec = (int)Enum.Parse(((Type)parameter), value.ToString());
+            result = (int)Enum.Parse(((Type)parameter), value.ToString());
          }
-         return ogec;
+         return result;
       }
    }
 }
