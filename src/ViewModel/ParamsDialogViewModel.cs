@@ -669,8 +669,7 @@ namespace FillBlank.ViewModel
     {
       if (spl != null)
       {
-        GradeNameMessageCommunicator TransCom = new GradeNameMessageCommunicator { Spl = spl };
-        Messenger.Default.Send<GradeNameMessageCommunicator>(TransCom);
+        Messenger.Default.Send<GradeNameMessageCommunicator>(new GradeNameMessageCommunicator { Spl = spl });
       }
     }
 
@@ -723,9 +722,7 @@ namespace FillBlank.ViewModel
     {
       if (crs != null)
       {
-        CourseNameMessageCommunicator TransCom = new CourseNameMessageCommunicator { Crs = crs };
-
-        Messenger.Default.Send<CourseNameMessageCommunicator>(TransCom);
+        Messenger.Default.Send<CourseNameMessageCommunicator>(new CourseNameMessageCommunicator { Crs = crs });
       }
     }
 
