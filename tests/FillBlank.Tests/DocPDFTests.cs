@@ -3,6 +3,7 @@ using System.Diagnostics;
 using FillBlank.Document;
 using FillBlank.Model;
 using FillBlank.Properties;
+using FillBlank.ViewModel;
 using Xunit;
 
 namespace FillBlank.Tests
@@ -49,7 +50,7 @@ namespace FillBlank.Tests
          var service = new DataService();
          var name = new CourseName { Name = "Курсовая работа " + Guid.NewGuid() };
          service.CreateCourseName(name);
-         _dipl.Courses.Add(new Course { NameId = name.Id, MarkId = 6 });
+         _dipl.Courses.Add(new Course { NameId = name.Id, MarkId = (int)MarkType.отлично });
          service.CreateDiplom(_dipl);
 
          string text = Text(new DocPDF(_dipl).Save(1, false));
@@ -63,7 +64,7 @@ namespace FillBlank.Tests
          var service = new DataService();
          var name = new GradeName { Name = "Философия " + Guid.NewGuid() };
          service.CreateGradeName(name);
-         _dipl.Grades.Add(new Grade { NameId = name.Id, NbHours = "144", MarkId = 3 });
+         _dipl.Grades.Add(new Grade { NameId = name.Id, NbHours = "144", MarkId = (int)MarkType.зачтено });
          service.CreateDiplom(_dipl);
 
          string text = Text(new DocPDF(_dipl).Save(2, false));
